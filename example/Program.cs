@@ -63,18 +63,19 @@ public static class Program
     static T Find<T>() where T : Component => Engine.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
 
     /// <summary>
-    /// The enabled cameras, the selected button, the ball, weight, lives and pause, then each
-    /// visible text.
+    /// The enabled cameras, the selected button, the ball, weight, lives, pause and turning
+    /// obstacles, then each visible text.
     /// </summary>
     public static string Screen()
     {
         var live = Engine.objects.Where(g => g.activeInHierarchy).ToList();
-        var cameras = live.Where(g => g.GetComponent<Camera>() is Camera c && c.enabled).Select(g => g.name);
+        var cameras = live.Where(g => g.GetComponent<Camera>() is Camera c && c.enabled).Select(g => g.name + " at " + g.transform.position);
         var selected = EventSystem.current?.currentSelectedGameObject;
         var ball = GameObject.FindWithTag("Player");
         var lines = new List<string> { $"camera: {string.Join(", ", cameras)} | selected: {(selected == null ? "-" : selected.name)} | ball: "
             + (ball == null ? "-" : ball.transform.position + " size " + ball.transform.localScale.x.ToString("0.00", CultureInfo.InvariantCulture))
-            + $" | weight {GameManager.GetWeight()} | lives {GameManager.GetLives()}" + (GameManager.IsPaused() ? " | paused" : "") };
+            + $" | weight {GameManager.GetWeight()} | lives {GameManager.GetLives()}" + (GameManager.IsPaused() ? " | paused" : "")
+            + string.Concat(live.Where(g => g.GetComponent<Rotator>() != null).Select(g => $" | {g.name} facing {g.transform.forward}")) };
         lines.AddRange(live.Select(g => g.GetComponent<TMP_Text>()).Where(t => t != null && t.enabled && t.text != "").Select(t => $"  {t.gameObject.name}: {t.text}"));
         return string.Join("\n", lines);
     }

@@ -35,8 +35,8 @@ public static class Scenes
     }
 
     // Along +z: opening, snacks, extra life, checkpoint, free camera and zoom triggers, the code pad
-    // (4 then 2) and its door, the weight scale beside the path, the gap its bridge spans, a
-    // rotator and the level end.
+    // (4 then 2) and its door, the weight scale, then the gap its bridge spans, a rotator and the
+    // level end, all as low as the sunk scale.
     static void LevelOne()
     {
         Level(new Vector3(0, 0.5f, -1.5f));
@@ -48,7 +48,7 @@ public static class Scenes
         video.gameObject.AddComponent<VideoSubtitles>();
         opening.AddComponent<OpeningCameraController>().video = video;
 
-        Solid(Box("Floor", 0, -0.5f, 9.5f, 10, 1, 31));
+        Solid(Box("Floor", 0, -0.5f, 7.5f, 10, 1, 27));
         foreach(var z in new[] { 2f, 4f }) Trigger(Box("Snack", 0, 0, z)).AddComponent<SnackController>().particlesPrefab = burst;
         Trigger(Box("Extra Life", 0, 0.5f, 6)).AddComponent<ExtraLifeController>().particlesPrefab = burst;
         var checkpoint = Trigger(Box("Checkpoint", 0, 0.5f, 8, 10, 2, 1)).AddComponent<CheckpointController>();
@@ -75,20 +75,20 @@ public static class Scenes
             Sound(pad.gameObject, "beep");
         }
 
-        var bridge = Solid(Box("Bridge", 0, -12.5f, 27, 10, 1, 4)).AddComponent<ObjectMover>();
+        var bridge = Solid(Box("Bridge", 0, -13.3f, 26, 10, 1, 4)).AddComponent<ObjectMover>();
         bridge.moveHeight = 12;
         bridge.duration = 2;
         bridge.useCinematicCamera = false;
-        var scale = Trigger(Solid(Box("Scale", 7, -0.25f, 21, 4, 0.5f, 3)), 3).AddComponent<WeightScaleController>();
+        var scale = Trigger(Solid(Box("Scale", 0, -0.25f, 22.5f, 10, 0.5f, 3)), 3).AddComponent<WeightScaleController>();
         scale.targetWeight = 189;
         scale.weightDisplay = Text("Scale Display", "", scale.transform);
         scale.completionEvent = new UnityEvent();
         scale.completionEvent.AddListener(bridge.StartAnimation);
         Sound(scale.gameObject, "ding");
 
-        Solid(Box("Floor", 0, -0.5f, 37, 10, 1, 16));
-        Solid(Box("Rotator", 3, 0.5f, 33)).AddComponent<Rotator>().rotationSpeed = 90;
-        End(40);
+        Solid(Box("Floor", 0, -1.3f, 36, 10, 1, 16));
+        Solid(Box("Rotator", 3, -0.3f, 33)).AddComponent<Rotator>().rotationSpeed = 90;
+        End(-0.3f, 40);
     }
 
     // An intro camera, the soldiers' ending trigger and the level end.
@@ -104,7 +104,7 @@ public static class Scenes
         var ending = Trigger(Box("Soldiers", 0, 0.5f, 8, 10, 2, 1)).AddComponent<Level2EndingController>();
         ending.cameraStartingPos = new Vector3(-20, 3, 8);
         Sound(ending.gameObject, "march");
-        End(16);
+        End(0.5f, 16);
     }
 
     // What both levels share: the managers, the weight label, the end screen, the subtitle bubble,
@@ -148,9 +148,9 @@ public static class Scenes
         Sound(cam, "music");
     }
 
-    static void End(float z)
+    static void End(float y, float z)
     {
-        var end = Trigger(Box("Level End", 0, 0.5f, z, 10, 2, 1)).AddComponent<CheckpointController>();
+        var end = Trigger(Box("Level End", 0, y, z, 10, 2, 1)).AddComponent<CheckpointController>();
         end.type = CheckpointController.Type.LevelEnd;
         Sound(end.gameObject, "fanfare");
     }

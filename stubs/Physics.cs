@@ -87,6 +87,8 @@ namespace UnityEngine
                     Vector3 push = depth.x < depth.y && depth.x < depth.z ? new Vector3(side.x < 0 ? -depth.x : depth.x, 0, 0)
                         : depth.y < depth.z ? new Vector3(0, side.y < 0 ? -depth.y : depth.y, 0)
                         : new Vector3(0, 0, side.z < 0 ? -depth.z : depth.z);
+                    // Held up only where its centre is over the box: past an edge it drops.
+                    if (push.y > 0 && (System.Math.Abs(side.x) > box.Half.x || System.Math.Abs(side.z) > box.Half.z)) continue;
                     body.transform.position += push;
                     Vector3 normal = push.normalized;
                     float into = Vector3.Dot(body.velocity, normal);

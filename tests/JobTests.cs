@@ -288,20 +288,20 @@ public class JobTests
     {
         LevelOne();
         var display = Find<TMP_Text>("Scale Display");
-        PutBall(7, 21);
+        PutBall(0, 22.5f);
         Play("wait 0.5");
         Assert.Equal(Color.yellow, display.color);
         Play("wait 1");
         Assert.Equal("187 kg", display.text);
         Assert.Equal(Color.red, display.color);
-        PutBall(0, 21);
+        PutBall(0, 20);
         Play("wait 1.5");
         Assert.Equal("189 kg", display.text);
         Manager.GainWeight(2);
-        PutBall(7, 21);
+        PutBall(0, 22.5f);
         Play("wait 3.5");
         Assert.Equal(Color.green, display.color);
-        Assert.Equal(-0.5f, Named("Bridge").transform.position.y, 2);
+        Assert.Equal(-1.3f, Named("Bridge").transform.position.y, 2);
     }
 
     [Fact]
