@@ -59,7 +59,10 @@ public static class LeanTween
     });
 
     public static LTDescr moveLocalY(GameObject g, float to, float time) => Add(g, Vector3.up * g.transform.localPosition.y, Vector3.up * to, time, v =>
-        g.transform.localPosition = new Vector3(g.transform.localPosition.x, v.y, g.transform.localPosition.z));
+    {
+        Vector3 p = g.transform.localPosition;
+        g.transform.localPosition = new Vector3(p.x, v.y, p.z);
+    });
 
     public static void cancel(GameObject g) => tweens.RemoveAll(t => ReferenceEquals(t.target, g));
     public static void cancel(int id) => tweens.RemoveAll(t => t.id == id);

@@ -102,7 +102,7 @@ namespace UnityEngine
             }
             foreach (var pair in now.Except(touching).ToList()) Send("OnTriggerEnter", pair);
             foreach (var pair in touching.Except(now).ToList())
-                if (pair.Item1.gameObject.activeInHierarchy && pair.Item2.gameObject.activeInHierarchy && pair.Item1 != null && pair.Item2 != null)
+                if (pair.Item1 != null && pair.Item2 != null && pair.Item1.gameObject.activeInHierarchy && pair.Item2.gameObject.activeInHierarchy)
                     Send("OnTriggerExit", pair);
             touching = now;
         }
