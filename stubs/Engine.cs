@@ -272,7 +272,7 @@ namespace UnityEngine
             loading = true;
             scenes[index]();
             loading = false;
-            foreach (var g in objects.ToArray()) foreach (var c in g.components.ToArray()) Wake(c);
+            foreach (var c in Live<Component>()) Wake(c);
         }
 
         internal static void Say(System.FormattableString line) => System.Console.WriteLine(System.FormattableString.Invariant(line));
