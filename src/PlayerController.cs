@@ -49,6 +49,15 @@ public class PlayerController : MonoBehaviour
         transform.localScale = Vector3.one * size; // start small
     }
 
+    void OnDestroy()
+    {
+        // A dead ball stops listening, so only the live one follows weight changes.
+        if(gameManager != null)
+        {
+            gameManager.valueChanged.RemoveListener(OnWeightChanged);
+        }
+    }
+
     void Update()
     {
         // Falling to y = -10 or below counts as a death.

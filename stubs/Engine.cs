@@ -324,7 +324,11 @@ namespace UnityEngine
             {
                 g.destroyed = true;
                 objects.Remove(g);
-                foreach (var c in g.components) c.destroyed = true;
+                foreach (var c in g.components)
+                {
+                    if (c.awoken) Call(c, "OnDestroy");
+                    c.destroyed = true;
+                }
             }
             root.transform.parent?.children.Remove(root.transform);
         }
