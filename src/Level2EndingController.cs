@@ -16,7 +16,8 @@ public class Level2EndingController : MonoBehaviour
         if(collider.gameObject.CompareTag("Player") && !alreadyPlayed)
         {
             alreadyPlayed = true;
-            cam = Instantiate(new GameObject("Temporary Camera"), cameraStartingPos, Quaternion.identity);
+            cam = new GameObject("Temporary Camera");
+            cam.transform.position = cameraStartingPos;
             cam.AddComponent<Camera>();
             cam.transform.LookAt(transform);
             player = GameObject.FindWithTag("Player");

@@ -22,7 +22,8 @@ public class ObjectMover : MonoBehaviour
 
         if(useCinematicCamera)
         {
-            cam = Instantiate(new GameObject("Temporary Camera"), cameraStartingPos, Quaternion.identity);
+            cam = new GameObject("Temporary Camera");
+            cam.transform.position = cameraStartingPos;
             cam.AddComponent<Camera>();
             cam.transform.LookAt(transform);
             player = GameObject.FindWithTag("Player");

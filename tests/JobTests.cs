@@ -276,11 +276,11 @@ public class JobTests
         Assert.Contains("sound: beep, pitch 0.72", output);
         Assert.Contains("sound: beep, pitch 0.80", output);
         Assert.Equal("", Find<TMP_Text>("Code").text);
-        Assert.Null(Named("Temporary Camera(Clone)"));
+        Assert.Null(Named("Temporary Camera"));
         Pad(4);
         Pad(2);
         Assert.Equal("42", Find<TMP_Text>("Code").text);
-        Assert.True(Find<Camera>("Temporary Camera(Clone)").enabled);
+        Assert.True(Find<Camera>("Temporary Camera").enabled);
     }
 
     [Fact]
@@ -316,7 +316,7 @@ public class JobTests
         Assert.Equal(5.5f, Named("Door").transform.position.y, 2);
         Assert.True(Movable);
         Assert.True(Find<Camera>("Main Camera").enabled);
-        Assert.Null(Named("Temporary Camera(Clone)"));
+        Assert.Null(Named("Temporary Camera"));
     }
 
     [Fact]
@@ -344,7 +344,7 @@ public class JobTests
         PutBall(0, 8);
         Play("wait 0.1");
         Assert.False(Movable);
-        Assert.True(Find<Camera>("Temporary Camera(Clone)").enabled);
+        Assert.True(Find<Camera>("Temporary Camera").enabled);
         Play("wait 3.5");
         Assert.Contains("What are those stupid soldiers", Program.Screen());
         Play("wait 9");
