@@ -41,12 +41,12 @@ public class CheckpointController : MonoBehaviour
                     CameraController camController = GameObject.FindWithTag("MainCamera").GetComponent<CameraController>();
                     camController.followPlayer = false;
                     camController.allowRelativeCam = false;
-                    GameManager gameController =  GameObject.FindWithTag("GameController").GetComponent<GameManager>();
+                    GameManager gameManager =  GameObject.FindWithTag("GameController").GetComponent<GameManager>();
                     if(audioSource.clip != null)
                     {
                         audioSource.Play();
                     }
-                    gameController.EndLevel();
+                    gameManager.EndLevel();
                     break;
             }
 

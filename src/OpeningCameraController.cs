@@ -70,9 +70,9 @@ public class OpeningCameraController : MonoBehaviour
         GetComponent<Camera>().enabled = false;
     }
 
-    public void OnSkipped(string skip)
+    public void OnSkipped(string eventName)
     {
-        if(skip.Equals("skip"))
+        if(eventName.Equals("skip"))
         {
             // Cancelled first so the completion callback can't run OnIntroFinished a second time.
             LeanTween.cancel(tween);

@@ -118,10 +118,10 @@ public class PlayerController : MonoBehaviour
             {
                 // Camera axes are flattened to the ground and normalized, so camera tilt neither
                 // weakens nor lifts the push.
-                Vector3 left = new Vector3(cam.transform.right.x, 0f, cam.transform.right.z).normalized;
+                Vector3 right = new Vector3(cam.transform.right.x, 0f, cam.transform.right.z).normalized;
                 Vector3 forward = new Vector3(cam.transform.forward.x, 0f, cam.transform.forward.z).normalized;
 
-                forceToAdd =  left * movement.x * moveSpeed * Time.fixedDeltaTime;
+                forceToAdd =  right * movement.x * moveSpeed * Time.fixedDeltaTime;
                 forceToAdd += forward * movement.y * moveSpeed * Time.fixedDeltaTime;
             }
 
@@ -147,9 +147,9 @@ public class PlayerController : MonoBehaviour
     }
 
     // linear gradient between weight and size
-    public void OnWeightChanged(string value, int weight)
+    public void OnWeightChanged(string valueName, int weight)
     {
-        if(value.Equals("weight"))
+        if(valueName.Equals("weight"))
         {
             // Weight 187 gives size 1, and each kilogram adds growthPerKilogram. For example, with
             // 0.01 per kg, 200 gives 1.13. Lighter weights shrink the ball.

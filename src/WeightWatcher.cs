@@ -20,9 +20,9 @@ public class WeightWatcher : MonoBehaviour
         gameManager.gameEvent.AddListener(ToggleDisplay);
     }
 
-    void UpdateText(string str, int value)
+    void UpdateText(string valueName, int value)
     {
-        if(str.Equals("weight"))
+        if(valueName.Equals("weight"))
         {
             text.text = prefix + value + suffix;
             if(value == 314)
