@@ -21,7 +21,7 @@ public class PlayerController : MonoBehaviour
     public Vector3 checkpoint;
     public GameObject particlesPrefab;
 
-    private float jumpCooldown = 0;
+    private float lastJumpTime = 0;
 
     private AudioSource audioJump;
     public AudioSource audioRoll;
@@ -98,9 +98,9 @@ public class PlayerController : MonoBehaviour
     {
         // Only a press (value 1) counts. Presses within 0.2 s of the last accepted one are
         // dropped. FixedUpdate consumes the flag.
-        if(value.Get<float>() == 1 && movable && Time.timeSinceLevelLoad - jumpCooldown > 0.2f) // avoid input bug (thx unity)
+        if(value.Get<float>() == 1 && movable && Time.timeSinceLevelLoad - lastJumpTime > 0.2f) // avoid input bug (thx unity)
         {
-            jumpCooldown = Time.timeSinceLevelLoad;
+            lastJumpTime = Time.timeSinceLevelLoad;
             jump = true;
         }
     }
