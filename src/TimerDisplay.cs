@@ -19,7 +19,7 @@ public class TimerDisplay : MonoBehaviour
     {
         int totalSeconds = Mathf.RoundToInt(Time.timeSinceLevelLoad);
         int min = totalSeconds / 60;
-        float sec = totalSeconds % 60;
+        int sec = totalSeconds % 60;
         timer.text = prefix;
         timer.text += min + ":";
         timer.text += sec < 10 ? "0" + sec : sec.ToString();
